@@ -1,0 +1,29 @@
+using System.ComponentModel;
+using System.Configuration.Install;
+using System.ServiceProcess;
+
+namespace Mono.WebServer.XSP
+{
+    /// <summary>
+    /// Marks this installer so installutil picks it up and registers the service with the two
+    /// installers added below.
+    /// </summary>
+    [RunInstaller(true)]
+    public class ProjectInstaller : Installer
+    {
+        public ProjectInstaller()
+        {
+            ServiceProcessInstaller _processInstaller = new ServiceProcessInstaller();
+            ServiceInstaller _serviceInstaller = new ServiceInstaller();
+
+            _serviceInstaller.DisplayName = "XSP Server";
+            _serviceInstaller.ServiceName = "XSP Server";
+            _serviceInstaller.Description = "Web server for asp.net applications";
+
+            // The process installer sets the account the service runs under; the service installer
+            // sets its name, so both must be added.
+            Installers.AddRange(new Installer[] { _processInstaller, _serviceInstaller });
+        }
+
+    }
+}

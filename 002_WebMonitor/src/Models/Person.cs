@@ -1,0 +1,48 @@
+using System.Xml;
+
+namespace WebMonitor.Models
+{
+    public class Person : IXMLTransformable
+    {
+        private uint? _id;
+        private string _name;
+
+        public uint Id
+        {
+            get { return _id.Value; }
+        }
+
+        public string Name
+        {
+            get { return _name; }
+        }
+
+        private Person()
+        {
+
+        }
+
+        public static Person Create(string id, string name)
+        {
+            var person = new Person() { _id = Common.Tools.ParseHelper.GetUInt(id), _name = name };
+            return (person._id.HasValue && !string.IsNullOrEmpty(person._name)) ? person : null;
+        }
+
+        #region Implementation of IXMLTransformable
+
+        public XmlElement TransformToXML()
+        {
+            var doc = new XmlDocument();
+            var xmlElement = doc.CreateElement("Person");
+            var attribute = doc.CreateAttribute("id");
+            attribute.Value = Id.ToString();
+            var attribute2 = doc.CreateAttribute("name");
+            attribute2.Value = Name;
+            xmlElement.SetAttributeNode(attribute);
+            xmlElement.SetAttributeNode(attribute2);
+            return xmlElement;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,13 @@
+namespace WebMonitor.Pages.RK6
+{
+    public partial class WtSum
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlForm WtSumForm;
+
+        protected global::System.Web.UI.WebControls.Label TitleLabel;
+
+        protected global::System.Web.UI.WebControls.PlaceHolder PlaceHolder;
+    }
+}

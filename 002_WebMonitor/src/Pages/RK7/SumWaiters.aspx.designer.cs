@@ -1,0 +1,13 @@
+namespace WebMonitor.Pages.RK7
+{
+    public partial class SumWaiters
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlForm SumWaitersForm;
+
+        protected global::System.Web.UI.WebControls.Label TitleLabel;
+
+        protected global::System.Web.UI.WebControls.PlaceHolder PlaceHolder;
+    }
+}

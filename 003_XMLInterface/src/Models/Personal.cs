@@ -1,0 +1,12 @@
+using System;
+using System.Xml.Serialization;
+
+namespace XMLInterface.Models
+{
+    [Serializable]
+    public class Personal : BaseMapWithCode
+    {
+        [XmlAttribute]
+        public String Name { get; set; }
+    }
+}
