@@ -1,0 +1,66 @@
+namespace XMLInterface.Qry.GetOrderList {
+    using System.Xml.Serialization;
+    
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="", IsNullable=false)]
+    public class RK7Query {
+        
+        private RK7QueryRK7CMD rK7CMDField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public RK7QueryRK7CMD RK7CMD {
+            get {
+                return this.rK7CMDField;
+            }
+            set {
+                this.rK7CMDField = value;
+            }
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public class RK7QueryRK7CMD {
+        
+        private string cMDField;
+        
+        private bool onlyOpenedField;
+        
+        public RK7QueryRK7CMD() {
+            this.cMDField = "GetOrderList";
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string CMD {
+            get {
+                return this.cMDField;
+            }
+            set {
+                this.cMDField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public bool onlyOpened {
+            get {
+                return this.onlyOpenedField;
+            }
+            set {
+                this.onlyOpenedField = value;
+            }
+        }
+    }
+}
