@@ -69,8 +69,8 @@ namespace WebMonitor
                 {
                     XMLInterface.IRK7Data rk7Data = null;
                     rk7Data = new XMLInterface.RK7DataDebug(
-                        Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"TestData\RK7\xml")
-                        , Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"TestData\RK7\img"));
+                        Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "RK7", "xml")
+                        , Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "RK7", "img"));
 
                     rk7Sessions.Add(new XMLInterface.RK7Session(rk7Data, "Test"));
                 }

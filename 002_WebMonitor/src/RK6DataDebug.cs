@@ -9,9 +9,9 @@ namespace WebMonitor
 	{
 		private bool _isInit = false;
 
-		private readonly string pathXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData\\RK6\\Xml");
+		private readonly string pathXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "RK6", "Xml");
 
-		private readonly string pathImages = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData\\RK6\\HallPlans");
+		private readonly string pathImages = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "RK6", "HallPlans");
 
 		private string MonitorClientsFile
 		{

@@ -72,7 +72,7 @@ namespace WebMonitor.Pages
         /// <summary>
         /// Null entries are skipped, yet Result becomes Success even when the array is empty.
         /// </summary>
-        public void BuildResponse(XmlElement[] elements)
+        public void BuildResponse(params XmlElement[] elements)
         {
             foreach (XmlElement element in elements)
             {

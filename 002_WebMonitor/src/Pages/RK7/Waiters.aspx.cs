@@ -1,6 +1,5 @@
 using System;
 using XMLInterface;
-using XMLInterface.Dictionaries;
 using XMLInterface.Models;
 using XMLInterface.Sources;
 using Common.Tools;
