@@ -41,5 +41,15 @@ namespace WebMonitor
         {
             return Singleton<WaitersSource>.Instance;
         }
+
+        public static Sources.SumOrdersReportSource SumOrdersReportSrc()
+        {
+            return Singleton<Sources.SumOrdersReportSource>.Instance;
+        }
+
+        public static Sources.SumWaitersReportSource SumWaitersReportSrc()
+        {
+            return Singleton<Sources.SumWaitersReportSource>.Instance;
+        }
     }
 }

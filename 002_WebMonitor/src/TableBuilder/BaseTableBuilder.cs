@@ -85,6 +85,14 @@ namespace WebMonitor.TableBuilder
         }
 
         /// <summary>
+        /// A missing value shows as an empty cell.
+        /// </summary>
+        protected static string Format(decimal? value)
+        {
+            return value.HasValue ? Format(value.Value) : "";
+        }
+
+        /// <summary>
         /// One report of several servers: null for none, the first merged in place with the others
         /// for more than one, as SystemBalanceTableBuilder does.
         /// </summary>
