@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using XSPService.Tests;
 
@@ -14,26 +16,33 @@ namespace WebMonitor.Tests
         private readonly ServiceRunner service;
         public readonly string Root = Path.Combine(Path.GetTempPath(), "site-" + Guid.NewGuid().ToString("N"));
 
-        public Site(string platform, bool withoutDllMode)
+        /// <summary>
+        /// prepare gets the site's folder before the service starts.
+        /// </summary>
+        public Site(string platform, bool withoutDllMode, Action<string> prepare = null)
         {
-            Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site"), Root);
-            Directory.CreateDirectory(Path.Combine(Root, "bin"));
-            foreach (var dll in new[] { "WebMonitor.dll", "XMLInterface.dll", "log4net.dll" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(Root, "bin", dll));
+            var siteRoot = typeof(Site).Assembly.GetCustomAttributes(typeof(AssemblyMetadataAttribute), false)
+                .Cast<AssemblyMetadataAttribute>().Single(a => a.Key == "SiteRoot").Value;
+            Copy(siteRoot, Root);
             string config = Path.Combine(Root, "Web.config");
             File.WriteAllText(config, File.ReadAllText(config)
                 .Replace("<value>RK7</value>", "<value>" + platform + "</value>")
                 .Replace("<value>True</value>", "<value>" + withoutDllMode + "</value>"));
+            if (prepare != null)
+                prepare(Root);
             service = new ServiceRunner(port => string.Format("--applications /:{0} --address 127.0.0.1 --port {1}", Root, port));
         }
 
-        private static void Copy(string from, string to)
+        /// <summary>
+        /// The site without its code and without what a run of it left.
+        /// </summary>
+        private static void Copy(string from, string to, bool top = true)
         {
             Directory.CreateDirectory(to);
-            foreach (var file in Directory.GetFiles(from))
+            foreach (var file in Directory.GetFiles(from).Where(f => !f.EndsWith(".cs")))
                 File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-            foreach (var dir in Directory.GetDirectories(from))
-                Copy(dir, Path.Combine(to, Path.GetFileName(dir)));
+            foreach (var dir in Directory.GetDirectories(from).Where(d => !top || !new[] { "Logs", "HallPlans" }.Contains(Path.GetFileName(d))))
+                Copy(dir, Path.Combine(to, Path.GetFileName(dir)), false);
         }
 
         public string Get(string path, CookieContainer cookies = null)
@@ -50,7 +59,7 @@ namespace WebMonitor.Tests
             return Regex.Replace(Regex.Replace(html, "<[^>]+>", ""), @"\s*\n\s*", "\n");
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             service.Stop();
         }
