@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using XSPService.Tests;
 using Xunit;
 
 namespace WebMonitor.Tests
@@ -72,21 +73,12 @@ namespace WebMonitor.Tests
     {
         private readonly List<Process> processes = new List<Process>();
 
-        public static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
         /// <summary>
         /// change edits the copy of the saved answers: file name, text in, text out.
         /// </summary>
         public int Start(string siteRoot, string key, Func<string, string, string> change = null)
         {
-            int port = FreePort();
+            int port = ServiceRunner.FreePort();
             string data = Path.Combine(Path.GetTempPath(), "rk7-" + Guid.NewGuid().ToString("N"));
             foreach (var dir in new[] { "xml", "img" })
             {
@@ -227,7 +219,7 @@ namespace WebMonitor.Tests
 
         public RK7BrokenServersSite() : base("RK7", false, root => File.WriteAllText(Path.Combine(root, "Data", "servers.xml"), string.Format(
             "<servers><server name=\"Закрытый\" address=\"127.0.0.1:{0}\" cryptKey=\"K\" /><server name=\"Чужой\" address=\"127.0.0.1:{1}\" cryptKey=\"WrongKey\" /></servers>",
-            RK7Servers.FreePort(), Servers.Start(root, "RightKey"))))
+            ServiceRunner.FreePort(), Servers.Start(root, "RightKey"))))
         { }
 
         public override void Dispose()

@@ -18,10 +18,7 @@ namespace XSPService.Tests
 
         public ServiceRunner(Func<int, string> serverParameters)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            Port = FreePort();
 
             Directory.CreateDirectory(Dir);
             foreach (var file in new[] { "Mono.WebServer.XSP.exe", "Mono.WebServer.dll", "Mono.Security.dll" })
@@ -32,6 +29,15 @@ namespace XSPService.Tests
             // mono-service goes to the background at once; the service has started once it logs.
             for (int i = 0; i < 200 && !File.Exists(Path.Combine(Dir, "XSPService.log")); i++)
                 Thread.Sleep(100);
+        }
+
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         public string Log
