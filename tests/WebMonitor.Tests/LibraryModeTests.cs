@@ -34,7 +34,7 @@ namespace WebMonitor.Tests
             Assert.Equal("45678595", site.Get("Version.aspx"));
             string login = site.Get("RK6/Login.aspx?login=director&password=5678");
             Assert.Contains("<Person id=\"16\" name=\"Орлова\" />", login);
-            Assert.Contains("<HallPlan name=\"Веранда\" id=\"2\" image=\"/HallPlans/2.jpg\"><HallTable name=\"4\" left=\"60\" top=\"80\" width=\"100\" />", login);
+            Assert.Contains("<HallPlan name=\"Веранда\" id=\"2\" image=\"HallPlans/2.jpg\"><HallTable name=\"4\" left=\"60\" top=\"80\" width=\"100\" />", login);
             Assert.True(File.Exists(Path.Combine(site.Root, "HallPlans", "2.jpg")));
         }
 

@@ -34,7 +34,7 @@ namespace WebMonitor.Tests
             Assert.Contains("<User Name=\"manager\" Password=\"1234\" Code=\"11\" Shifr=\"0011\">", login);
             Assert.Contains("<Personal><Person id=\"11\" name=\"Иванова\" /><Person id=\"12\" name=\"Смирнов\" />", login);
             // Table 3 has no width and gets 50; table 5 has no left position and is left out.
-            Assert.Contains("<HallPlan name=\"Основной зал\" id=\"1\" image=\"/HallPlans/1.jpg\"><HallTable name=\"1\" left=\"40\" top=\"40\" width=\"80\" /><HallTable name=\"2\" left=\"160\" top=\"40\" width=\"80\" /><HallTable name=\"3\" left=\"280\" top=\"40\" width=\"50\" /></HallPlan>", login);
+            Assert.Contains("<HallPlan name=\"Основной зал\" id=\"1\" image=\"HallPlans/1.jpg\"><HallTable name=\"1\" left=\"40\" top=\"40\" width=\"80\" /><HallTable name=\"2\" left=\"160\" top=\"40\" width=\"80\" /><HallTable name=\"3\" left=\"280\" top=\"40\" width=\"50\" /></HallPlan>", login);
             Assert.Contains("<HallPlan name=\"Веранда\" id=\"2\"", login);
             Assert.Equal("<Response Result=\"Failed\" Detail=\"Ошибка авторизации. Убедитесь в правильности логина и пароля\" />",
                 site.Get("RK6/Login.aspx?login=manager&password=4321"));
@@ -47,7 +47,7 @@ namespace WebMonitor.Tests
             Assert.Equal("<Response Result=\"Success\" Detail=\"\">" + waiters + "</Response>", site.Get("RK6/Orders.aspx"));
 
             site.Get("RK6/Login.aspx?login=manager&password=1234");
-            Assert.Equal("<Response>" + waiters + "<HallPlan name=\"Веранда\" id=\"2\" image=\"/HallPlans/2.jpg\"><HallTable name=\"4\" left=\"60\" top=\"80\" width=\"100\" /><HallTable name=\"6\" left=\"200\" top=\"80\" width=\"100\" /></HallPlan></Response>",
+            Assert.Equal("<Response>" + waiters + "<HallPlan name=\"Веранда\" id=\"2\" image=\"HallPlans/2.jpg\"><HallTable name=\"4\" left=\"60\" top=\"80\" width=\"100\" /><HallTable name=\"6\" left=\"200\" top=\"80\" width=\"100\" /></HallPlan></Response>",
                 site.Get("RK6/temp.aspx?planIdx=1"));
             Assert.Equal("<Response>" + waiters + "</Response>", site.Get("RK6/temp.aspx?planIdx=7"));
             Assert.Equal("", site.Get("RK6/temp.aspx?planIdx=x"));
