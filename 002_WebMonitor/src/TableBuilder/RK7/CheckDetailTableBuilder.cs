@@ -35,7 +35,7 @@ namespace WebMonitor.TableBuilder.RK7
             {
                 AddValueRow(table, false, dish.Name, Format(dish.Qnt), Format(dish.PrSum));
                 foreach (var modifier in dish.Modifiers)
-                    AddValueRow(table, false, "+ " + modifier.Name, "", modifier.Price.HasValue ? Format(modifier.Price.Value) : "");
+                    AddValueRow(table, false, "+ " + modifier.Name, "", Format(modifier.Price));
                 foreach (var discount in dish.Discounts)
                     AddValueRow(table, false, "- " + discount.Name, discount.CardCode, Format(discount.Amount));
             }

@@ -28,9 +28,9 @@ namespace WebMonitor.TableBuilder.RK7
             {
                 AddValueRow(table, true, info.PayType, "", "");
                 foreach (var item in info.Items)
-                    AddValueRow(table, false, item.PayName, item.Sum.HasValue ? Format(item.Sum.Value) : "", Format(item.SumBase));
+                    AddValueRow(table, false, item.PayName, Format(item.Sum), Format(item.SumBase));
                 if (info.Total != null)
-                    AddValueRow(table, true, info.Total.PayName, info.Total.Sum.HasValue ? Format(info.Total.Sum.Value) : "", Format(info.Total.SumBase));
+                    AddValueRow(table, true, info.Total.PayName, Format(info.Total.Sum), Format(info.Total.SumBase));
             }
         }
 
