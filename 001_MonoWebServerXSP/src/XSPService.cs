@@ -43,6 +43,7 @@ namespace Mono.WebServer.XSP
                 if (ret > 0)
                 {
                     Logger.Error(@"RealMain return error");
+                    ExitCode = 1;
                     Stop();
                 }
             }
@@ -57,6 +58,7 @@ namespace Mono.WebServer.XSP
             catch (Exception ex)
             {
                 Logger.Error("ERROR:", ex);
+                ExitCode = 1;
                 Stop();
             }
         }
@@ -125,6 +127,7 @@ namespace Mono.WebServer.XSP
             catch (Exception ex)
             {
                 Logger.Error(ex);
+                ExitCode = 1;
                 Stop();
                 return;
             }
@@ -140,15 +143,18 @@ namespace Mono.WebServer.XSP
 
             // Waits up to ten seconds to take the named mutex before joining the worker thread;
             // the mutex name is passed to RealMain so the server side can share it.
-            stoppedMutex.WaitOne(10000);
+            bool owned = stoppedMutex.WaitOne(10000);
 
 
-            serviceThread.Join(10000);
-            stoppedMutex.ReleaseMutex();
+            // A failed start stops the service before the worker thread is started.
+            if (serviceThread.IsAlive)
+                serviceThread.Join(10000);
+            if (owned)
+                stoppedMutex.ReleaseMutex();
             Thread.Sleep(1000);
             // Exits the whole process after stopping, so any thread still running past the
-            // ten-second join is ended here.
-            Environment.Exit(1);
+            // ten-second join is ended here; the exit code is 1 only when a failure stopped it.
+            Environment.Exit(ExitCode);
         }
         private string[] GetApplicationsPaths(string[] args)
         {
@@ -191,6 +197,13 @@ namespace Mono.WebServer.XSP
                 foreach (string app in applications.Split(','))
                 {
                     string[] pair = app.Split(':');
+                    // A real path with a drive letter (C:\site) keeps its colon.
+                    if (pair.Length >= 3 && pair[pair.Length - 2].Length == 1 && Char.IsLetter(pair[pair.Length - 2][0])
+                        && (pair[pair.Length - 1].StartsWith(@"\") || pair[pair.Length - 1].StartsWith("/")))
+                    {
+                        pair[pair.Length - 2] += ":" + pair[pair.Length - 1];
+                        Array.Resize(ref pair, pair.Length - 1);
+                    }
                     // Accepts two to four colon-separated parts: VPath:realpath, optionally
                     // preceded by port and hostname.
                     if (pair.Length < 2 || pair.Length > 4)
@@ -203,7 +216,7 @@ namespace Mono.WebServer.XSP
                     // Hostname and port are parsed only to advance the index; a non-numeric port
                     // throws and the method returns null.
                     if (pair.Length >= 3) { string hostname = pair[id++]; }
-                    if (pair.Length >= 4) { short port = Convert.ToInt16(pair[id++]); }
+                    if (pair.Length >= 4) { ushort port = Convert.ToUInt16(pair[id++]); }
                     string vpath = pair[id++];
                     string rpath = pair[id++];
 
