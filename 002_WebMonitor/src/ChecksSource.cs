@@ -59,11 +59,14 @@ namespace WebMonitor
 		{
 			var doc = new XmlDocument();
 			var root = doc.CreateElement( "Checks" );
-			// This reads the live list without taking the lock.
-			foreach( var check in _checksList )
+			// The lock keeps Update from refilling the list while it is read.
+			lock( locker )
 			{
-				var checkXML = doc.ImportNode( check.TransformToXML(), true );
-				root.AppendChild( checkXML );
+				foreach( var check in _checksList )
+				{
+					var checkXML = doc.ImportNode( check.TransformToXML(), true );
+					root.AppendChild( checkXML );
+				}
 			}
 			return root;
 		}

@@ -85,16 +85,15 @@ namespace WebMonitor
 					var imageFile = string.Empty;
 					RK6Data.Instance().GetHallPlan( idx, HallPlansFolder, out imageFile );
 
-					var hallPlan = HallPlan.Create( plan, data.Cols, HallPlansFolder );
+					// Unparsable tables give no table list, and so no plan.
+					var hallPlan = HallPlan.Create( plan, data == null ? null : data.Cols, HallPlansFolder );
 
 					if( hallPlan != null )
 					{
 						_plans.Add( hallPlan );
-						// The index advances only for plans that were created, so the index sent
-						// to the till tracks the count of accepted plans, not the position in the
-						// column list.
-						idx ++;
 					}
+					// The index sent to the till is the plan's position in the column list.
+					idx ++;
 				}
 			}
 			else
@@ -150,10 +149,13 @@ namespace WebMonitor
 		{
 			var doc = new XmlDocument();
 			var root = doc.CreateElement( "HallPlans" );
-			foreach( var plan in _plans )
+			lock( locker )
 			{
-				var planXML = doc.ImportNode( plan.TransformToXML(), true );
-				root.AppendChild( planXML );
+				foreach( var plan in _plans )
+				{
+					var planXML = doc.ImportNode( plan.TransformToXML(), true );
+					root.AppendChild( planXML );
+				}
 			}
 			return root;
 		}

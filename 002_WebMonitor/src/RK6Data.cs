@@ -124,8 +124,11 @@ namespace WebMonitor
         /// </summary>
         public void Dispose()
         {
-            DataDLL.CloseMonitor();
-            _isInit = false;
+            lock (locker)
+            {
+                DataDLL.CloseMonitor();
+                _isInit = false;
+            }
         }
 
         #region interface IRK6Data Members

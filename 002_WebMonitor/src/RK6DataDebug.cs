@@ -184,7 +184,7 @@ namespace WebMonitor
 			var fromFile = Path.Combine(pathImages, imageFileName);
 			var toFile = Path.Combine(dir, imageFileName);
 			if (!File.Exists(fromFile)) return false;
-			File.Copy(fromFile, toFile);
+			File.Copy(fromFile, toFile, true);
 			buf = imageFileName;
 			return true;
 		}

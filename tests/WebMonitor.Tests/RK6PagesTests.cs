@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 
 namespace WebMonitor.Tests
@@ -38,6 +39,11 @@ namespace WebMonitor.Tests
             Assert.Contains("<HallPlan name=\"Веранда\" id=\"2\"", login);
             Assert.Equal("<Response Result=\"Failed\" Detail=\"Ошибка авторизации. Убедитесь в правильности логина и пароля\" />",
                 site.Get("RK6/Login.aspx?login=manager&password=4321"));
+
+            // The first plan's tables can't be read: that plan is left out, the next keeps its own tables.
+            using (var broken = new Site("RK6", true, root => File.Delete(Path.Combine(root, "TestData", "RK6", "Xml", "TablesOfHall_0_1.xml"))))
+                Assert.Contains("<HallPlans><HallPlan name=\"Веранда\" id=\"2\" image=\"HallPlans/2.jpg\"><HallTable name=\"4\" left=\"60\" top=\"80\" width=\"100\" /><HallTable name=\"6\" left=\"200\" top=\"80\" width=\"100\" /></HallPlan></HallPlans>",
+                    broken.Get("RK6/Login.aspx?login=manager&password=1234"));
         }
 
         [Fact]

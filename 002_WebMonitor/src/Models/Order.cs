@@ -67,6 +67,7 @@ namespace WebMonitor.Models
             if (itemsNodes.Count == 0) return null;
             var order = new Order();
             order._tableName = table;
+            order._waiter = waiter;
             foreach (var row in itemsNodes[0].Body.Rows)
             {
                 if (row.Cols.Count >= 6)

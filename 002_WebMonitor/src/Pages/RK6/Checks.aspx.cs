@@ -6,7 +6,7 @@ namespace WebMonitor.Pages.RK6
 {
 	public class Checks : Page
 	{
-		private static readonly ILog _log = LogManager.GetLogger(typeof(Orders));
+		private static readonly ILog _log = LogManager.GetLogger(typeof(Checks));
 
 		protected void Page_Load(object sender, EventArgs e)
 		{
