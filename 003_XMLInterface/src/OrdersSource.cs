@@ -250,16 +250,18 @@ namespace XMLInterface
 
             return orders;
         }
-        private void readOrder(Order order)
+        private bool readOrder(Order order)
         {
             // Items are cleared first so that reading an order again doesn't duplicate its dishes.
             order.Items.Clear();
 
             QryResult qr = _data.Order(order.VisitId, order.Id);
+            // A status other than Ok leaves the order unread, so it is not cached.
+            if (qr.HasStatusAttribute && qr.StatusAttrValue != "Ok") return false;
             XmlDocument doc = qr.XmlDoc;
 
             XmlNodeList nodes = doc.SelectNodes("//RK7QueryResult/Order/Session");
-            if (nodes == null) return;
+            if (nodes == null) return true;
 
             foreach (XmlNode node in nodes)
             {
@@ -267,9 +269,10 @@ namespace XMLInterface
                 bool? printed = ParseHelper.GetBoolean(XmlHelper.XmlAttribute(node, "printed"));
                 bool? isDraft = ParseHelper.GetBoolean(XmlHelper.XmlAttribute(node, "isDraft"));
 
+                // A Course element sets the course of the dishes and combos that follow it.
+                int? courceCode = null;
                 foreach (XmlNode item in node.ChildNodes)
                 {
-                    int? courceCode = null;
                     if (item.Name == "Course")
                     {
                         courceCode = ParseHelper.GetInt(XmlHelper.XmlAttribute(item, "code"));
@@ -349,6 +352,7 @@ namespace XMLInterface
                     }
                 }
             }
+            return true;
         }
 
         #region RK7DataSource
@@ -376,10 +380,11 @@ namespace XMLInterface
             
             
             // Step three: load the remaining orders in full. Each one either replaces its cached
-            // entry at the same position or is appended as new.
+            // entry at the same position or is appended as new; one the server fails to give keeps
+            // its cached entry, if any, and is read again on the next update.
             foreach (Order order in orders)
             {
-                readOrder(order);
+                if (!readOrder(order)) continue;
                 Order orderCache = getOrderByVisitOrderId(_orders, order);
                 if (orderCache == null) _orders.Add(order);
                 else

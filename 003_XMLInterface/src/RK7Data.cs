@@ -322,9 +322,8 @@ namespace XMLInterface
 
             MemoryStream ms = LZHelper.Unpack(new MemoryStream(buff));
 
-            Image img = Image.FromStream(ms);
-
-            ImageHelper.SaveImageToJpeg(img, filename);
+            using (Image img = Image.FromStream(ms))
+                ImageHelper.SaveImageToJpeg(img, filename);
 
             // Success is reported only when the output file exists after saving.
             if (!File.Exists(filename))
@@ -690,17 +689,18 @@ namespace XMLInterface
         public static void SaveImageToJpeg(Image image, string filename)
         {
             // Create Bitmap from Image
-            Bitmap bmp = new Bitmap(image);
-
+            using (Bitmap bmp = new Bitmap(image))
             // Create Encoder and Parameters
-            System.Drawing.Imaging.EncoderParameters encoderParameters = new System.Drawing.Imaging.EncoderParameters(1);
-            // Quality is set to 100, the top of the JPEG quality range.
-            encoderParameters.Param[0] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Quality, 100L);
+            using (System.Drawing.Imaging.EncoderParameters encoderParameters = new System.Drawing.Imaging.EncoderParameters(1))
+            {
+                // Quality is set to 100, the top of the JPEG quality range.
+                encoderParameters.Param[0] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Quality, 100L);
 
-            // Create Output Folder
-            PathHelper.CreateDirectory(filename);
-            // Save as Jpeg
-            bmp.Save(filename, GetEncoder(System.Drawing.Imaging.ImageFormat.Jpeg), encoderParameters);
+                // Create Output Folder
+                PathHelper.CreateDirectory(filename);
+                // Save as Jpeg
+                bmp.Save(filename, GetEncoder(System.Drawing.Imaging.ImageFormat.Jpeg), encoderParameters);
+            }
         }
     }
     public class LZHelper

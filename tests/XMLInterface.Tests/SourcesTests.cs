@@ -55,6 +55,9 @@ namespace XMLInterface.Tests
             Assert.Equal(3002, combo.Components[0].Modifiers.Single().Id);
             var steak = (OrderDish)order.Items[0];
             Assert.Equal("Medium rare", steak.Modifiers.Single().Name);
+            // The session's Course element sets the course of the dish and combo after it.
+            Assert.Equal(1, steak.CourceCode);
+            Assert.Equal(1, combo.Components[0].CourceCode);
             Assert.True(order.Items[2].Draft);
             Assert.False(order.Items[2].Printed);
             Assert.Single(src.GetWaiterOrders(12));
@@ -68,15 +71,20 @@ namespace XMLInterface.Tests
             var src = TestData.Session(dir).OrdersSrc();
             src.Refresh();
 
-            // Every order now holds one compote on the server.
+            // Every order now holds one compote on the server, but order 501 fails to answer at first.
             string compote = File.ReadAllText(Path.Combine(dir, "Order_503_2.xml")).Replace("2002", "2007");
-            foreach (var name in new[] { "Order_501_1.xml", "Order_502_1.xml", "Order_503_2.xml" })
+            foreach (var name in new[] { "Order_502_1.xml", "Order_503_2.xml" })
                 File.WriteAllText(Path.Combine(dir, name), compote);
+            File.WriteAllText(Path.Combine(dir, "Order_501_1.xml"), "<RK7QueryResult Status=\"Query execution error\" CMD=\"GetOrder\"/>");
             string listFile = Path.Combine(dir, "OrdersList.xml");
             string list = File.ReadAllText(listFile)
                 .Replace("OrderName=\"Стол 1\" Version=\"3\"", "OrderName=\"Стол 1\" Version=\"4\"")
                 .Replace("VisitID=\"503\" GuestsCount=\"1\"", "VisitID=\"503\" GuestsCount=\"2\"");
             File.WriteAllText(listFile, list);
+            src.Refresh();
+            // 501 keeps its cached dishes and is asked again on the next refresh.
+            Assert.Equal(2, src.Orders[0].Items.Count);
+            File.WriteAllText(Path.Combine(dir, "Order_501_1.xml"), compote);
             src.Refresh();
 
             // 501 (new version) and 503 (new guest count) are read again; 502 keeps its dishes.

@@ -20,9 +20,9 @@ namespace XMLInterface.Models
             if (digNum == null)
                 return v.ToString().Replace(",", ".");
 
-            // The (int) cast truncates instead of rounding, so 12399 with scale 100 gives "123".
+            // Rounds like the formats below, so 12399 with scale 100 gives "124".
             if (digNum == 0)
-                return ((int) v).ToString();
+                return v.ToString("0");
 
             var formatStr = "0.";
             for (var i = 0; i < digNum; i++)
