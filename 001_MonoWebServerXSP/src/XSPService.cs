@@ -146,8 +146,9 @@ namespace Mono.WebServer.XSP
             bool owned = stoppedMutex.WaitOne(10000);
 
 
-            // A failed start stops the service before the worker thread is started.
-            if (serviceThread.IsAlive)
+            // A failed start stops the service before the worker thread is started, or from the
+            // worker thread itself, which can't wait for its own end.
+            if (serviceThread.IsAlive && serviceThread != Thread.CurrentThread)
                 serviceThread.Join(10000);
             if (owned)
                 stoppedMutex.ReleaseMutex();

@@ -41,5 +41,23 @@ namespace XSPService.Tests
             Assert.Contains("--applications", service.Log);
             Assert.Contains("OnStop", service.Log);
         }
+
+        [Fact]
+        public void Service_StopsSoonWhenItsPortIsTaken()
+        {
+            var taken = new System.Net.Sockets.TcpListener(IPAddress.Loopback, ServiceRunner.FreePort());
+            taken.Start();
+            try
+            {
+                // The worker thread stops the service; it must not wait for itself.
+                var service = new ServiceRunner(port => string.Format("--applications /:{0} --address 127.0.0.1 --port {1}", site, ((IPEndPoint)taken.LocalEndpoint).Port));
+                Assert.False(service.Running(6));
+                Assert.Contains("RealMain return error", service.Log);
+            }
+            finally
+            {
+                taken.Stop();
+            }
+        }
     }
 }
