@@ -7,7 +7,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 ./install-deps.sh
 dotnet build WebMonitor.slnx -v q -nologo
-dir="$PWD/001_MonoWebServerXSP/bin/Debug/net48"
+dir="$PWD/MonoWebServerXSP/bin/Debug/net48"
 lock="$dir/xsp.lock"
 site=002_WebMonitor/src
 # A service ended by a signal leaves its lock file behind; mono-service would not start again.
