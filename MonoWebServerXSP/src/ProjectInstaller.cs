@@ -13,16 +13,16 @@ namespace Mono.WebServer.XSP
     {
         public ProjectInstaller()
         {
-            ServiceProcessInstaller _processInstaller = new ServiceProcessInstaller();
-            ServiceInstaller _serviceInstaller = new ServiceInstaller();
+            ServiceProcessInstaller processInstaller = new ServiceProcessInstaller();
+            ServiceInstaller serviceInstaller = new ServiceInstaller();
 
-            _serviceInstaller.DisplayName = "XSP Server";
-            _serviceInstaller.ServiceName = "XSP Server";
-            _serviceInstaller.Description = "Web server for asp.net applications";
+            serviceInstaller.DisplayName = "XSP Server";
+            serviceInstaller.ServiceName = "XSP Server";
+            serviceInstaller.Description = "Web server for asp.net applications";
 
             // The process installer sets the account the service runs under; the service installer
             // sets its name, so both must be added.
-            Installers.AddRange(new Installer[] { _processInstaller, _serviceInstaller });
+            Installers.AddRange(new Installer[] { processInstaller, serviceInstaller });
         }
 
     }

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceProcess;
-using System.Configuration.Install;
 using System.Configuration;
 
 using System.Threading;
 using System.Diagnostics;
 using System.IO;
-using System.Security.Cryptography.X509Certificates;
-using System.Runtime.InteropServices;
 using System.Reflection;
 
 namespace Mono.WebServer.XSP
@@ -21,7 +18,6 @@ namespace Mono.WebServer.XSP
         private string[] _args = new string[] { };
         private Mutex stoppedMutex;
         private string mutexName;
-        private string[] _webSites = new string[] { };
         string logPath;
         public XSPService(string _logPath)
         {
@@ -160,8 +156,6 @@ namespace Mono.WebServer.XSP
         private string[] GetApplicationsPaths(string[] args)
         {
             List<string> www_roots = new List<string>();
-            string[] apps = new string[] { };
-            string root = string.Empty;
 
             try
             {
@@ -176,15 +170,15 @@ namespace Mono.WebServer.XSP
                 }
 
                 string applications = args[w];
-                string root2 = r > 0 ? args[r] : null;
+                string root = r > 0 ? args[r] : null;
 
-                if (!string.IsNullOrEmpty(root2))
+                if (!string.IsNullOrEmpty(root))
                 {
                     try
                     {
                         // Changes the process working directory, so the relative real paths below
                         // resolve against the root given.
-                        Environment.CurrentDirectory = root2;
+                        Environment.CurrentDirectory = root;
                         //service directory was changed
                     }
                     catch (Exception ex)
@@ -227,8 +221,8 @@ namespace Mono.WebServer.XSP
 
                     // Relative real paths are resolved against the current directory, which may
                     // have been set from --root.
-                    string fullFath = Path.GetFullPath(rpath);
-                    www_roots.Add(fullFath);
+                    string fullPath = Path.GetFullPath(rpath);
+                    www_roots.Add(fullPath);
                 }
             }
             catch
