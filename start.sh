@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Builds what changed, then starts the XSP service under mono-service. It serves 002_WebMonitor/src on
+# Builds what changed, then starts the XSP service under mono-service. It serves WebMonitor/src on
 # http://127.0.0.1:8080/ (ServerParameters in Mono.WebServer.XSP.exe.config). With Platform RK7 and
 # WithoutDllMode False in the site's Web.config, it first starts one RK7 cash server stand-in for each
 # server of Data/servers.xml, on the port of its address. ./stop.sh stops them all.
@@ -9,7 +9,7 @@ cd "$(dirname "$0")"
 dotnet build WebMonitor.slnx -v q -nologo
 dir="$PWD/MonoWebServerXSP/bin/Debug/net48"
 lock="$dir/xsp.lock"
-site=002_WebMonitor/src
+site=WebMonitor/src
 # A service ended by a signal leaves its lock file behind; mono-service would not start again.
 if [ -f "$lock" ] && ! kill -0 "$(cat "$lock")" 2>/dev/null; then
     rm -f "$lock"

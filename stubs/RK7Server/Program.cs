@@ -17,7 +17,7 @@ namespace RK7Server
     static class Program
     {
         static string dataDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-            "..", "..", "..", "..", "..", "002_WebMonitor", "src", "TestData", "RK7"));
+            "..", "..", "..", "..", "..", "WebMonitor", "src", "TestData", "RK7"));
         static string cryptKey = "";
         static string messagesFile;
 
