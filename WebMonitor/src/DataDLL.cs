@@ -137,7 +137,7 @@ namespace WebMonitor
         /// Fills the buffer with one check, selected by the number passed in the first buffer.
         /// </summary>
         [DllImport("MonDLL.dll", CallingConvention = CallingConvention.StdCall)]
-        public static extern int GetCheck(byte[] tableNo, byte[] dataBuf);
+        public static extern int GetCheck(byte[] checkNo, byte[] dataBuf);
 
         /// <summary>
         /// Fills the buffer with the cash date.

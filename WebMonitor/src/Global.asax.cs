@@ -67,8 +67,7 @@ namespace WebMonitor
 
                 if (Properties.Settings.Default.WithoutDllMode)
                 {
-                    XMLInterface.IRK7Data rk7Data = null;
-                    rk7Data = new XMLInterface.RK7DataDebug(
+                    XMLInterface.IRK7Data rk7Data = new XMLInterface.RK7DataDebug(
                         Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "RK7", "xml")
                         , Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", "RK7", "img"));
 
@@ -99,8 +98,8 @@ namespace WebMonitor
                         string cryptKey = XMLInterface.XmlHelper.XmlAttribute(session, "cryptKey");
 
                         XMLInterface.RK7Data rk7Data = new XMLInterface.RK7Data(cryptKey, server, "", WebMonitor.Source.DataFolder);
-                        XMLInterface.RK7Session session2 = new XMLInterface.RK7Session(rk7Data, name);
-                        rk7Sessions.Add(session2);
+                        XMLInterface.RK7Session rk7Session = new XMLInterface.RK7Session(rk7Data, name);
+                        rk7Sessions.Add(rk7Session);
                     }
                 }
             }

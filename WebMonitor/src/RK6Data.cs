@@ -143,8 +143,8 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetPrintServ(buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetPrintServ(dataBuf);
 
                     // Unlike the other reports, a zero result here is treated as failure too; only
                     // a positive count counts as success.
@@ -157,7 +157,7 @@ namespace WebMonitor
                     // Only the filled part of the buffer is decoded, so the zero tail of the 10 MB
                     // array is not turned into text. The DLL output is then wrapped in a single
                     // <report> root so it parses as one XML document.
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
 
                     return true;
@@ -180,8 +180,8 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetBalance(buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetBalance(dataBuf);
 
                     // Negative results are errors; zero is accepted and yields an empty <report/>
                     // body.
@@ -191,7 +191,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -213,8 +213,8 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetOpenSum(buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetOpenSum(dataBuf);
 
                     if (result < 0)
                     {
@@ -222,7 +222,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -244,8 +244,8 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetWtSum(buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetWtSum(dataBuf);
 
                     if (result < 0)
                     {
@@ -253,7 +253,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -275,9 +275,9 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
+                    byte[] dataBuf = new byte[bufSize];
                     // type is passed to the DLL unchanged; no range check is made here.
-                    int result = DataDLL.GetMoney(type, buf2);
+                    int result = DataDLL.GetMoney(type, dataBuf);
 
                     if (result < 0)
                     {
@@ -285,7 +285,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -307,8 +307,8 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetDishes(buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetDishes(dataBuf);
 
                     if (result < 0)
                     {
@@ -316,7 +316,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -338,8 +338,8 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetPersonal(buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetPersonal(dataBuf);
 
                     if (result < 0)
                     {
@@ -347,7 +347,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
 
                     return true;
@@ -370,8 +370,8 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetRegPersonal(buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetRegPersonal(dataBuf);
 
                     if (result < 0)
                     {
@@ -379,7 +379,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -460,8 +460,8 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetHallPlans(hrefBytes, buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetHallPlans(hrefBytes, dataBuf);
 
                     if (result < 0)
                     {
@@ -469,7 +469,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -498,15 +498,15 @@ namespace WebMonitor
                         return false;
 
 
-                    byte[] buf2 = new byte[bufSize];
+                    byte[] dataBuf = new byte[bufSize];
                     // 10 is passed to the DLL as a fixed first argument.
-                    int result = DataDLL.GetHallPlan(10, index, dirBytes, buf2);
+                    int result = DataDLL.GetHallPlan(10, index, dirBytes, dataBuf);
                     if (result < 0)
                     {
                         _log.Error(string.Format("GetHallPlan result: {0}", result));
                         return false;
                     }
-                    filename = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    filename = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     return true;
                 }
             }
@@ -528,15 +528,15 @@ namespace WebMonitor
                         return false;
 
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetHallTables(index, buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetHallTables(index, dataBuf);
                     if (result < 0)
                     {
                         _log.Error(string.Format("GetHallTables result: {0}", result));
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -558,15 +558,15 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetHallTblPosArray(index, buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetHallTblPosArray(index, dataBuf);
                     if (result < 0)
                     {
                         _log.Error(string.Format("GetHallTblPosArray result: {0}", result));
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -588,8 +588,8 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetOrders(buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetOrders(dataBuf);
 
                     if (result < 0)
                     {
@@ -597,7 +597,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -626,10 +626,10 @@ namespace WebMonitor
                         return false;
                     }
 
-                    byte[] buf2 = new byte[bufSize];
-                    byte[] table = System.Text.Encoding.UTF8.GetBytes(tableNo);
-                    byte[] wtr = System.Text.Encoding.UTF8.GetBytes(waiter);
-                    int result = DataDLL.GetOrder(table, wtr, buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    byte[] tableNoBytes = System.Text.Encoding.UTF8.GetBytes(tableNo);
+                    byte[] waiterBytes = System.Text.Encoding.UTF8.GetBytes(waiter);
+                    int result = DataDLL.GetOrder(tableNoBytes, waiterBytes, dataBuf);
 
                     if (result < 0)
                     {
@@ -637,7 +637,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -659,8 +659,8 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetCheckList(buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetCheckList(dataBuf);
 
                     if (result < 0)
                     {
@@ -668,7 +668,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -695,9 +695,9 @@ namespace WebMonitor
                         return false;
                     }
 
-                    byte[] buf2 = new byte[bufSize];
-                    byte[] table = System.Text.Encoding.UTF8.GetBytes(checkNo);
-                    int result = DataDLL.GetCheck(table, buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    byte[] checkNoBytes = System.Text.Encoding.UTF8.GetBytes(checkNo);
+                    int result = DataDLL.GetCheck(checkNoBytes, dataBuf);
 
                     if (result < 0)
                     {
@@ -705,7 +705,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -727,8 +727,8 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.CashDate(buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.CashDate(dataBuf);
 
                     if (result < 0)
                     {
@@ -736,7 +736,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
 
                     return true;
@@ -759,8 +759,8 @@ namespace WebMonitor
                     if (!IsInit)
                         return false;
 
-                    byte[] buf2 = new byte[bufSize];
-                    int result = DataDLL.GetPeriod(buf2);
+                    byte[] dataBuf = new byte[bufSize];
+                    int result = DataDLL.GetPeriod(dataBuf);
 
                     if (result < 0)
                     {
@@ -768,7 +768,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(buf2, 0, XMLInterface.StreamHelper.GetEffitientSize(buf2));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
 
                     return true;

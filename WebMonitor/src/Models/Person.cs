@@ -34,12 +34,12 @@ namespace WebMonitor.Models
         {
             var doc = new XmlDocument();
             var xmlElement = doc.CreateElement("Person");
-            var attribute = doc.CreateAttribute("id");
-            attribute.Value = Id.ToString();
-            var attribute2 = doc.CreateAttribute("name");
-            attribute2.Value = Name;
-            xmlElement.SetAttributeNode(attribute);
-            xmlElement.SetAttributeNode(attribute2);
+            var attrId = doc.CreateAttribute("id");
+            attrId.Value = Id.ToString();
+            var attrName = doc.CreateAttribute("name");
+            attrName.Value = Name;
+            xmlElement.SetAttributeNode(attrId);
+            xmlElement.SetAttributeNode(attrName);
             return xmlElement;
         }
 

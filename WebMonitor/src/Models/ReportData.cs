@@ -99,12 +99,12 @@ namespace WebMonitor.Models
         protected static BaseNode Create(XmlNode element)
         {
             if (element == null) return null;
-            BaseNode n = null;
+            BaseNode node = null;
             switch (element.Name.ToLower().Trim())
             {
                 case "report":
                 case "sreport":
-                    n = new ReportData();
+                    node = new ReportData();
                     break;
                 case "items":
                 case "tblinfo":
@@ -113,15 +113,15 @@ namespace WebMonitor.Models
                 case "pays":
                     if (element.ParentNode == null) break;
                     if (element.ParentNode.Name != "report") break;
-                    n = new ReportData();
+                    node = new ReportData();
                     break;
                 case "rhead":
                 case "srhead":
-                    n = new Head();
+                    node = new Head();
                     break;
                 case "rbody":
                 case "srbody":
-                    n = new Body();
+                    node = new Body();
                     break;
                 case "rhrow":
                 case "rbrow":
@@ -129,7 +129,7 @@ namespace WebMonitor.Models
                 case "srbrow":
                 case "srfrow":
                 case "cashdate":
-                    n = new Row();
+                    node = new Row();
                     break;
                 case "rhcol":
                 case "rbcol":
@@ -141,20 +141,20 @@ namespace WebMonitor.Models
 				case "tbls":
 				case "parname":
 				case "parval":
-                    n = new Col();
+                    node = new Col();
                     break;
                 case "srfoot":
-                    n = new Foot();
+                    node = new Foot();
                     break;
                 case "stuff":
-                    n = new Fake();
+                    node = new Fake();
                     break;
             }
-            if (n != null)
+            if (node != null)
             {
-                n._tagName = element.Name;
-                if (!n.Init(element)) return null;
-                return n;
+                node._tagName = element.Name;
+                if (!node.Init(element)) return null;
+                return node;
             }
             return null;
         }
@@ -470,10 +470,10 @@ namespace WebMonitor.Models
         public override bool Init(XmlNode e)
         {
             base.Init(e);
-            var tmpNd = _childs.Count > 0 ? _childs[0] : null;
-            if (tmpNd is Fake)
+            var firstChild = _childs.Count > 0 ? _childs[0] : null;
+            if (firstChild is Fake)
             {
-                _childs = tmpNd.Childs;
+                _childs = firstChild.Childs;
             }
             _head = GetFirstChild<Head>();
             _body = GetFirstChild<Body>();

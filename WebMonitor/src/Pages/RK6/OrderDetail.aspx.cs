@@ -24,9 +24,9 @@ namespace WebMonitor.Pages.RK6
 				return;
 			int? screenWidth = ParseHelper.GetInt(Request.Params["screenWidth"]);
 			int? realWidth = ParseHelper.GetInt(Request.Params["realWidth"]);
-			var table1 = report.BuildTable(realWidth > screenWidth ? realWidth : screenWidth);
+			var resultTable = report.BuildTable(realWidth > screenWidth ? realWidth : screenWidth);
 			PlaceHolder.Controls.Clear();
-			PlaceHolder.Controls.Add(table1);
+			PlaceHolder.Controls.Add(resultTable);
 			Response.CacheControl = "no-cache";
 		}
 	}
