@@ -59,10 +59,10 @@ namespace WebMonitor.Reports
         /// <summary>
         /// Делает обработку узлов
         /// </summary>
-        /// <param name="ls">Конечные узлы</param>
-        private void func(List<Models.BaseNode> ls)
+        /// <param name="nodes">Конечные узлы</param>
+        private void NullEmptySubReports(List<Models.BaseNode> nodes)
         {
-            foreach(Models.BaseNode bn in ls)
+            foreach(Models.BaseNode bn in nodes)
             {
                 if (bn is Models.Row)
                 {
@@ -77,13 +77,13 @@ namespace WebMonitor.Reports
                     {
                         foreach (Models.ReportData rd in r.SubReports)
                         {
-                            func(rd.Childs);
+                            NullEmptySubReports(rd.Childs);
                         }
                     }
                 }
                 // Children are walked for every node, rows included, so nested rows at any depth
                 // are handled.
-                func(bn.Childs);
+                NullEmptySubReports(bn.Childs);
             }
         }
         /// <summary>
@@ -92,7 +92,7 @@ namespace WebMonitor.Reports
         public string SerializeToXml()
         {
             // This changes _reportData in place, so the empty lists stay null after the call.
-            func(_reportData.Childs);
+            NullEmptySubReports(_reportData.Childs);
             return XMLInterface.SerializeHelper.SerializeToXmlString(_reportData, "");
         }
         /// <summary>

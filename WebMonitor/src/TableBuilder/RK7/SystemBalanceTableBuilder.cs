@@ -234,7 +234,7 @@ namespace WebMonitor.TableBuilder.RK7
 
             return table;
         }
-        private Table BuildeDishesCategoryTable()
+        private Table BuildDishesCategoryTable()
         {
 
             Table table = new Table();
@@ -349,7 +349,7 @@ namespace WebMonitor.TableBuilder.RK7
             thRow = new TableRow();
             table.Rows.Add(thRow);
             cell = new TableCell();
-            cell.Controls.Add(BuildeDishesCategoryTable());
+            cell.Controls.Add(BuildDishesCategoryTable());
             thRow.Cells.Add(cell);
 
             return table;
