@@ -87,8 +87,8 @@ namespace XMLInterface
 						return -1;
 					}
 					if (nextPair.Value.Code == null) return 1;
-					if ((int)firstPair.Value.Code == (int)nextPair.Value.Code) return 0;
-					if ((int)firstPair.Value.Code < (int)nextPair.Value.Code) return -1;
+					if (firstPair.Value.Code == nextPair.Value.Code) return 0;
+					if (firstPair.Value.Code < nextPair.Value.Code) return -1;
 					return 1;
 				}
 			);
@@ -138,7 +138,6 @@ namespace XMLInterface
 							Int32? top = ParseHelper.GetInt(XmlHelper.XmlAttribute(t, "Top"));
 							uint? imageIndex = ParseHelper.GetUInt(XmlHelper.XmlAttribute(t, "ImageIndex"));
 							String text = XmlHelper.XmlAttribute(t, "Text");
-							String itg = XmlHelper.XmlAttribute(t, "TouchRange"); // Интерактивная зона
 
 							HallTable tbl = Factory.CreateHallTable(id, left, top, imageIndex, text, placed: true); // Создаём и заполняем таблицу
 							if (tbl != null)
@@ -165,7 +164,6 @@ namespace XMLInterface
 				Int32? id = ParseHelper.GetInt(XmlHelper.XmlAttribute(node, "Ident"));
 				if (id.HasValue && this._plans.ContainsKey(id.Value))
 				{
-					String status = XmlHelper.XmlAttribute(node, "Code");
 					HallPlan plan = this._plans[id.Value];
 					// Only plans with a Code receive unplaced tables. Tables already placed keep
 					// their coordinates because they are skipped here.
