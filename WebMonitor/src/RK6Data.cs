@@ -157,7 +157,7 @@ namespace WebMonitor
                     // Only the filled part of the buffer is decoded, so the zero tail of the 10 MB
                     // array is not turned into text. The DLL output is then wrapped in a single
                     // <report> root so it parses as one XML document.
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
 
                     return true;
@@ -191,7 +191,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -222,7 +222,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -253,7 +253,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -285,7 +285,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -316,7 +316,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -347,7 +347,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
 
                     return true;
@@ -379,7 +379,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -469,7 +469,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -506,7 +506,7 @@ namespace WebMonitor
                         _log.Error(string.Format("GetHallPlan result: {0}", result));
                         return false;
                     }
-                    filename = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    filename = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     return true;
                 }
             }
@@ -536,7 +536,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -566,7 +566,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -597,7 +597,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -637,7 +637,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -668,7 +668,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -705,7 +705,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
                     return true;
                 }
@@ -736,7 +736,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
 
                     return true;
@@ -768,7 +768,7 @@ namespace WebMonitor
                         return false;
                     }
 
-                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffitientSize(dataBuf));
+                    buf = Encoding.UTF8.GetString(dataBuf, 0, XMLInterface.StreamHelper.GetEffectiveSize(dataBuf));
                     buf = string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<report>{0}</report>", buf);
 
                     return true;

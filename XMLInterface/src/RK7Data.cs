@@ -625,7 +625,7 @@ namespace XMLInterface
         /// Возвращает размер массива байтов без завершающих нулей.
         /// </summary>
         /// <param name="bytes">Массив байтов.</param>
-        public static int GetEffitientSize(byte[] bytes)
+        public static int GetEffectiveSize(byte[] bytes)
         {
             int count = bytes.Length;
 
@@ -642,7 +642,7 @@ namespace XMLInterface
         /// <param name="bytes">Массив байтов.</param>
         public static string GetUTF8StringFromBytes(byte[] bytes)
         {
-            return System.Text.Encoding.UTF8.GetString(bytes, 0, GetEffitientSize(bytes));
+            return System.Text.Encoding.UTF8.GetString(bytes, 0, GetEffectiveSize(bytes));
         }
 
         public static string ReadStringFromStream(Stream stream)

@@ -29,7 +29,7 @@ namespace XMLInterface.Sources {
             };
         }
 
-        private PrepaymentItem CreatePrepeymentItem(string currency, int? guests, int? checks, decimal? sum) {
+        private PrepaymentItem CreatePrepaymentItem(string currency, int? guests, int? checks, decimal? sum) {
             if (!guests.HasValue || !checks.HasValue || !sum.HasValue)
                 return null;
 
@@ -157,7 +157,7 @@ namespace XMLInterface.Sources {
             var prepsNodes = xmlDoc.SelectNodes("//RK7QueryResult/LayoutResult/rbrow/UnclosedPrepayments/rbrow");
             foreach (XmlNode node in prepsNodes) {
                 var rbCols = node.SelectNodes(".//rbcol");
-                var prepItem = CreatePrepeymentItem(XmlHelper.XmlTextElement(rbCols, 0),
+                var prepItem = CreatePrepaymentItem(XmlHelper.XmlTextElement(rbCols, 0),
                                                     ParseHelper.GetInt(XmlHelper.XmlTextElement(rbCols, 1)),
                                                     ParseHelper.GetInt(XmlHelper.XmlTextElement(rbCols, 2)),
                                                     ParseHelper.GetDecimal(XmlHelper.XmlTextElement(rbCols, 3)));

@@ -186,12 +186,12 @@ namespace XMLInterface.Sources {
                     var qryRes = _data.Receipt(checkNum);
                     var doc = qryRes.XmlDoc;
 
-                    var tmp = doc.SelectSingleNode("//RK7QueryResult/LayoutResult/PrintChecks/rbrow");
-                    if (tmp != null) {
-                        var start_service = ParseHelper.GetDateTime(XmlHelper.XmlTextElement(tmp, "StartService"));
+                    var printCheckRow = doc.SelectSingleNode("//RK7QueryResult/LayoutResult/PrintChecks/rbrow");
+                    if (printCheckRow != null) {
+                        var startService = ParseHelper.GetDateTime(XmlHelper.XmlTextElement(printCheckRow, "StartService"));
                         // Left unchanged when the field is missing or fails to parse.
-                        if (start_service != null)
-                            chk.StartService = start_service.Value;
+                        if (startService != null)
+                            chk.StartService = startService.Value;
                     }
 
                     // dishes

@@ -84,16 +84,16 @@ namespace XMLInterface.Sources
                         XmlNodeList nodeItems = nodeInfo.SelectNodes("./Balance/rbrow");
                         foreach (XmlNode nodeItem in nodeItems)
                         {
-                            XmlNodeList nodeItem2 = nodeItem.SelectNodes("./rbcol");
-                            PayItem payItem = CreatePayItem(XmlHelper.XmlTextElement(nodeItem2, 0),
-                                ParseHelper.GetDecimal(XmlHelper.XmlTextElement(nodeItem2, 1)),
-                                ParseHelper.GetDecimal(XmlHelper.XmlTextElement(nodeItem2, 2)));
+                            XmlNodeList itemCols = nodeItem.SelectNodes("./rbcol");
+                            PayItem payItem = CreatePayItem(XmlHelper.XmlTextElement(itemCols, 0),
+                                ParseHelper.GetDecimal(XmlHelper.XmlTextElement(itemCols, 1)),
+                                ParseHelper.GetDecimal(XmlHelper.XmlTextElement(itemCols, 2)));
                             if (payItem != null) payInfo.Items.Add(payItem);
                         }
-                        XmlNodeList nodeItem3 = nodeInfo.SelectNodes("./Balance/rfrow/rfcol");
-                        payInfo.Total = CreatePayItem(XmlHelper.XmlTextElement(nodeItem3, 0),
-                            ParseHelper.GetDecimal(XmlHelper.XmlTextElement(nodeItem3, 1)),
-                            ParseHelper.GetDecimal(XmlHelper.XmlTextElement(nodeItem3, 2)));
+                        XmlNodeList totalCols = nodeInfo.SelectNodes("./Balance/rfrow/rfcol");
+                        payInfo.Total = CreatePayItem(XmlHelper.XmlTextElement(totalCols, 0),
+                            ParseHelper.GetDecimal(XmlHelper.XmlTextElement(totalCols, 1)),
+                            ParseHelper.GetDecimal(XmlHelper.XmlTextElement(totalCols, 2)));
                         items.Add(payInfo);
                         // Each pay info goes into both its group and the flat list, so either
                         // report shape can be built from this single pass.
